@@ -10,8 +10,8 @@ using UnityEngine.Networking;
 public class HighScoreController : MonoBehaviour
 {
 	private string secretKey = "YOUR_SECRET_KEY"; // Edit this value and make sure it's the same as the one stored on the server
-	private string addScoreURL = "http://highscores.example/unity/da/addscore.php";
-	private string highscoreURL = "http://highscores.example/unity/da/display.php";
+	[SerializeField] private string addScoreURL = "http://highscores.example/unity/da/addscore.php";
+	[SerializeField] private string highscoreURL = "http://highscores.example/unity/da/display.php";
 
 	[SerializeField] TextMeshProUGUI highScoreColumn;
 	[SerializeField] TextMeshProUGUI playerNameColumn;
