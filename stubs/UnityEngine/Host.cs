@@ -17,8 +17,8 @@ namespace UnityEngine
 			for (int i = 0; i < count; i++)
 			{
 				Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
-				var behaviours = Object.FindObjectsOfType<MonoBehaviour>().Where(b => b.enabled).ToArray();
-				foreach (var behaviour in behaviours.Where(b => !b.started))
+				var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
+				foreach (var behaviour in behaviours.Where(b => b.isActiveAndEnabled && !b.started))
 				{
 					behaviour.started = true;
 					behaviour.Send("Start");

@@ -13,13 +13,14 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
-			var source = original as GameObject ?? ((Component)(Object)original).gameObject;
+			var component = original as Component;
+			var source = OwnerOf(original);
 			var copy = (GameObject)source.MemberwiseClone();
 			copy.name = source.name + "(Clone)";
 			copy.kept = false;
-			copy.components = source.components.Select(component =>
+			copy.components = source.components.Select(sourceComponent =>
 			{
-				var clone = (Component)component.MemberwiseClone();
+				var clone = (Component)sourceComponent.MemberwiseClone();
 				clone.gameObject = copy;
 				clone.awoken = clone.started = false;
 				return clone;
@@ -31,7 +32,7 @@ namespace UnityEngine
 			GameObject.world.Add(copy);
 			if (copy.activeInHierarchy)
 				copy.Wake();
-			return original is GameObject ? (T)(Object)copy : (T)(Object)copy.components[source.components.IndexOf((Component)(Object)original)];
+			return (T)(component == null ? copy : (Object)copy.components[source.components.IndexOf(component)]);
 		}
 
 		public static void Destroy(Object obj, float t = 0f)
@@ -41,8 +42,10 @@ namespace UnityEngine
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			((target as GameObject) ?? ((Component)target).gameObject).kept = true;
+			OwnerOf(target).kept = true;
 		}
+
+		static GameObject OwnerOf(Object obj) => obj as GameObject ?? ((Component)obj).gameObject;
 
 		public static T FindObjectOfType<T>() where T : Object
 		{
