@@ -4,8 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Text;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -32,7 +30,7 @@ public class HighScoreTests : GameTest, IDisposable
 
 	void Post(string name, int score)
 	{
-		string hash = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(name + score + "YOUR_SECRET_KEY"))).ToLowerInvariant();
+		string hash = new HighScoreController().Md5Sum(name + score + "YOUR_SECRET_KEY");
 		client.PostAsync(url + "/unity/da/addscore.php", new FormUrlEncodedContent(new Dictionary<string, string>
 			{ ["namePost"] = name, ["scorePost"] = score.ToString(), ["hashPost"] = hash })).Wait();
 	}
