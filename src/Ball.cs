@@ -62,7 +62,7 @@ public class Ball : MonoBehaviour
 
         GetComponent<SpriteRenderer>().sprite = slowspeedSprite;
 
-        if (actualBallSpeed > minBallSpeed)
+        if (actualBallSpeed - 5 > minBallSpeed)
             actualBallSpeed -= 5;
         else
             actualBallSpeed = minBallSpeed;
@@ -110,7 +110,7 @@ public class Ball : MonoBehaviour
                 gameObject.GetComponent<Rigidbody2D>().AddForce( dir * magnitudeKickBack);
             }
 
-            if (bounceCount % 5 == 0 || bounceCount > 5 || (collision.gameObject.tag == "Wall" && collision.gameObject.tag == "Unbreakable"))
+            if (bounceCount % 5 == 0 || bounceCount > 5 || (collision.gameObject.tag == "Wall" || collision.gameObject.tag == "Unbreakable"))
             { //incremento il valore per non far fermare sul posto la palla con scontri frontali. 
                 myRigidBody2D.AddForce(new Vector2(Random.Range(-50f, 50f), Random.Range(-50f, 50f)));
                 bounceCount = 0;

@@ -74,7 +74,7 @@ public class Block : MonoBehaviour
 				}
 			}
 		}
-		else
+		else if (!toBeDestroyed)
 		{
 			toBeDestroyed = true;
 			if (tag != "Breakable")

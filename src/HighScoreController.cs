@@ -51,8 +51,8 @@ public class HighScoreController : MonoBehaviour
 	{
 		bool bInsert = false;
 
-		//controllo se la lista è vuota
-		if (scoreList.Count > 0)
+		//controllo se la lista è piena (top 10)
+		if (scoreList.Count >= 10)
 			{
 			for (int i = 0; i <= scoreList.Count - 1; i++)
 			{
@@ -120,6 +120,7 @@ public class HighScoreController : MonoBehaviour
 
 		UnityWebRequest www = new UnityWebRequest();
 		www.chunkedTransfer = false; //used to fix, for trying in automatic "413 request entity too large response"
+		www.Dispose();
 
 		using (www = UnityWebRequest.Get(highscoreURL))
 		{
@@ -152,6 +153,7 @@ public class HighScoreController : MonoBehaviour
 		if (numberToCompare > 0 && compareScore(numberToCompare))
 		{
 			SetPlayerInput(true);
+			finalScore = numberToCompare;
 			playerInputText.text = string.Format("CONGRATULATION, WITH {0} POINTS YOU REACH THE TOP 10 !\nINSERT YOUR NAME AND PRESS ENTER TO SUBMIT YOUR SCORE", numberToCompare.ToString());
 		}
 	}

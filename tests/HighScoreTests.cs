@@ -58,6 +58,8 @@ public class HighScoreTests : GameTest, IDisposable
 		Assert.Equal("300\n200\n100\n", Shown("Scores"));
 		Assert.Null(Find<TMP_InputField>());
 
+		for (int i = 0; i < 7; i++)
+			Post("DAN", 400);
 		Find<HighScoreController>().GetTheScores(50);
 		Assert.Null(Find<TMP_InputField>());
 	}

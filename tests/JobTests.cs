@@ -86,6 +86,14 @@ public class BlockTests : GameTest
 		Host.Frame();
 		Assert.False(block.activeInHierarchy);
 		Assert.False(laser.activeInHierarchy);
+
+		// Two lasers on one block in the same frame break it once.
+		var breakable = GameObject.FindGameObjectsWithTag("Breakable").Single(b => b.name == "Block 1");
+		foreach (var x in new[] { 3f, 4f })
+			Host.Contact(Object.Instantiate(Field<GameObject>(Find<Paddle>(), "laserBeam"), new Vector3(x, 3, 0), Quaternion.identity), breakable);
+		Host.Frame();
+		Assert.Equal("SCORE: 100", Shown("SCORE"));
+		Assert.Equal("Level 1", Scene);
 	}
 }
 
@@ -124,6 +132,10 @@ public class PowerUpTests : GameTest
 		Assert.Equal(1, paddle.transform.localScale.x, 3);
 		Assert.Equal("slow ball", ball.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(10, Velocity(ball).magnitude, 3);
+		Host.Contact(paddle, Drop("Power UP S"));
+		Host.Contact(paddle, Drop("Power UP S"));
+		Host.Frame();
+		Assert.Equal(2, Velocity(ball).magnitude, 3);
 
 		Host.Frame(600);
 		Assert.Equal("ball", ball.GetComponent<SpriteRenderer>().sprite.name);
