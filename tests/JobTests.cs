@@ -81,7 +81,8 @@ public class BlockTests : GameTest
 		Host.Frame();
 		Assert.True(block.activeInHierarchy);
 
-		var laser = Object.Instantiate(Field<GameObject>(Find<Paddle>(), "laserBeam"), new Vector3(9, 3, 0), Quaternion.identity);
+		var laserBeam = Field<GameObject>(Find<Paddle>(), "laserBeam");
+		var laser = Object.Instantiate(laserBeam, new Vector3(9, 3, 0), Quaternion.identity);
 		Host.Contact(laser, block);
 		Host.Frame();
 		Assert.False(block.activeInHierarchy);
@@ -90,7 +91,7 @@ public class BlockTests : GameTest
 		// Two lasers on one block in the same frame break it once.
 		var breakable = GameObject.FindGameObjectsWithTag("Breakable").Single(b => b.name == "Block 1");
 		foreach (var x in new[] { 3f, 4f })
-			Host.Contact(Object.Instantiate(Field<GameObject>(Find<Paddle>(), "laserBeam"), new Vector3(x, 3, 0), Quaternion.identity), breakable);
+			Host.Contact(Object.Instantiate(laserBeam, new Vector3(x, 3, 0), Quaternion.identity), breakable);
 		Host.Frame();
 		Assert.Equal("SCORE: 100", Shown("SCORE"));
 		Assert.Equal("Level 1", Scene);
