@@ -183,7 +183,7 @@ public class GameSession : MonoBehaviour
 			float paddleBally = paddle1.transform.position.y;
 			float paddleBallz = paddle1.transform.position.z;
 
-			Ball paddleBallClone = Instantiate(paddleBall, new Vector3(paddleBallx, paddleBally + 0.5f, paddleBallz), paddle1.transform.rotation);
+			Instantiate(paddleBall, new Vector3(paddleBallx, paddleBally + 0.5f, paddleBallz), paddle1.transform.rotation);
 			AudioSource.PlayClipAtPoint(loseLife, Camera.main.transform.position);
 		}
 	}
