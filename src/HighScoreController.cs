@@ -118,13 +118,9 @@ public class HighScoreController : MonoBehaviour
 
 		scoreList = new List<int>();
 
-		UnityWebRequest www = new UnityWebRequest();
-		www.chunkedTransfer = false; //used to fix, for trying in automatic "413 request entity too large response"
-		www.Dispose();
-
-		using (www = UnityWebRequest.Get(highscoreURL))
+		using (UnityWebRequest www = UnityWebRequest.Get(highscoreURL))
 		{
-			www.chunkedTransfer = false;
+			www.chunkedTransfer = false; //used to fix, for trying in automatic "413 request entity too large response"
 			yield return www.SendWebRequest();
 
 			if (www.isNetworkError || www.isHttpError)
